@@ -107,7 +107,7 @@ namespace WindowsGame2
                 this.Exit();
 
             // gathers the amount of seconds each frame has passed.
-            double SecondsPassed = gameTime.ElapsedGameTime.Milliseconds / 1000.0;
+            double SecondsPassed = gameTime.ElapsedGameTime.TotalMilliseconds / 1000.0;
 
             // establishes the size of the grid the ball is bouncing in
             double W = (double)Window.ClientBounds.Width;

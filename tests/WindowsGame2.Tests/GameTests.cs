@@ -1,6 +1,7 @@
 using System;
 using System.Reflection;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
 using Xunit;
 
 namespace WindowsGame2.Tests
@@ -23,10 +24,25 @@ namespace WindowsGame2.Tests
             typeof(Game1).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(this, value);
         }
 
-        // Runs Game1.Update for one frame of 1/60 s, as the fixed time step does.
+        public bool Shows(string face)
+        {
+            return Get<object>("texture") == Get<object>(face);
+        }
+
+        // Puts the disk at (x, y) with the given velocities and face, and the pointer at (mouseX, mouseY).
+        public void Place(float x, float y, double xVelocity, double yVelocity, string face, int mouseX, int mouseY)
+        {
+            Set("xy", new Vector2(x, y));
+            Set("xVelocity", xVelocity);
+            Set("yVelocity", yVelocity);
+            Set("texture", Get<object>(face));
+            Mouse.SetPosition(mouseX, mouseY);
+        }
+
+        // Runs Game1.Update for one frame of the fixed time step, 1/60 s.
         public void Step()
         {
-            Update(new GameTime(TimeSpan.Zero, TimeSpan.FromSeconds(1.0 / 60)));
+            Update(new GameTime(TimeSpan.Zero, TargetElapsedTime));
         }
     }
 
@@ -48,11 +64,65 @@ namespace WindowsGame2.Tests
         [Fact]
         public void StartsWithAllContentLoadedAndThePointerShown()
         {
-            foreach (string field in new[] { "scoreFont", "soundEffect", "oopsEffect", "round_face", "surprised_round_face" })
+            foreach (string field in new[] { "scoreFont", "soundEffect", "oopsEffect", "round_face", "surprised_round_face", "texture" })
                 Assert.NotNull(game.Get<object>(field));
-            Assert.Same(game.Get<object>("round_face"), game.Get<object>("texture"));
             Assert.True(game.IsMouseVisible);
             game.RunOneFrame();
+        }
+    }
+
+    [Collection("Game")]
+    public class MotionTests
+    {
+        readonly TestGame game;
+        readonly float W, H;
+
+        public MotionTests(TestGame game)
+        {
+            this.game = game;
+            W = game.Window.ClientBounds.Width;
+            H = game.Window.ClientBounds.Height;
+        }
+
+        [Fact]
+        public void MovesByItsVelocityAndFallsUnderGravity()
+        {
+            game.Place(100, 100, 10, 0, "round_face", 400, 240);
+            game.Step();
+            Assert.Equal(110, game.Get<Vector2>("xy").X);
+            Assert.Equal(10.0 / 60, game.Get<double>("yVelocity"), 6);
+        }
+
+        [Theory]
+        [InlineData(730, -10)]
+        [InlineData(5, 10)]
+        public void SideWallsReverseXAndTurnTheFaceBack(float x, double reversed)
+        {
+            game.Place(x, 100, -reversed, 0, "surprised_round_face", 400, 240);
+            game.Step();
+            Assert.Equal(reversed, game.Get<double>("xVelocity"));
+            Assert.Equal(reversed < 0 ? W - 64 : 0, game.Get<Vector2>("xy").X);
+            Assert.True(game.Shows("round_face"));
+        }
+
+        [Fact]
+        public void FloorReversesYAndTurnsTheFaceSurprised()
+        {
+            game.Place(100, H - 66, 0, 5, "round_face", 400, 240);
+            game.Step();
+            Assert.Equal(-(5 + 10.0 / 60), game.Get<double>("yVelocity"), 6);
+            Assert.Equal(H - 64, game.Get<Vector2>("xy").Y);
+            Assert.True(game.Shows("surprised_round_face"));
+        }
+
+        [Fact]
+        public void CeilingReversesYAndKeepsTheFace()
+        {
+            game.Place(100, 2, 0, -5, "surprised_round_face", 400, 240);
+            game.Step();
+            Assert.Equal(5 - 10.0 / 60, game.Get<double>("yVelocity"), 6);
+            Assert.Equal(0, game.Get<Vector2>("xy").Y);
+            Assert.True(game.Shows("surprised_round_face"));
         }
     }
 }
