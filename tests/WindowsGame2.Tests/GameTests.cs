@@ -125,4 +125,76 @@ namespace WindowsGame2.Tests
             Assert.True(game.Shows("surprised_round_face"));
         }
     }
+
+    [Collection("Game")]
+    public class HitTests
+    {
+        readonly TestGame game;
+
+        public HitTests(TestGame game)
+        {
+            this.game = game;
+            game.Set("score", 0);
+            game.Set("wasHit", false);
+        }
+
+        // The pointer enters the disk at its centre, or leaves it for a point far from it; one frame runs.
+        void Enter()
+        {
+            Vector2 xy = game.Get<Vector2>("xy");
+            Mouse.SetPosition((int)xy.X + 32, (int)xy.Y + 32);
+            game.Step();
+        }
+
+        void Leave()
+        {
+            Mouse.SetPosition(400, 240);
+            game.Step();
+        }
+
+        [Fact]
+        public void EnteringTheSurprisedFaceScoresOnceAndHoldsTheDisk()
+        {
+            game.Place(100, 100, 10, 0, "surprised_round_face", 400, 240);
+            Enter();
+            Assert.Equal(1, game.Get<int>("score"));
+            game.Step();
+            Assert.Equal(1, game.Get<int>("score"));
+            Assert.Equal(new Vector2(100, 100), game.Get<Vector2>("xy"));
+        }
+
+        [Fact]
+        public void EnteringTheRoundFaceLosesAPointButNotBelowZero()
+        {
+            game.Set("score", 1);
+            game.Place(100, 100, 10, 0, "round_face", 400, 240);
+            Enter();
+            Assert.Equal(0, game.Get<int>("score"));
+            Leave();
+            Enter();
+            Assert.Equal(0, game.Get<int>("score"));
+        }
+
+        [Fact]
+        public void PointerOnTheRimIsNoHit()
+        {
+            game.Place(100, 100, 10, 0, "surprised_round_face", 164, 132);
+            game.Step();
+            Assert.Equal(0, game.Get<int>("score"));
+            Assert.Equal(110, game.Get<Vector2>("xy").X);
+        }
+
+        [Fact]
+        public void ScoreStaysAtTheWinningScore()
+        {
+            game.Place(100, 100, 10, 0, "surprised_round_face", 400, 240);
+            for (int entry = 1; entry <= 4; entry++)
+            {
+                Enter();
+                Assert.Equal(Math.Min(entry, 3), game.Get<int>("score"));
+                Leave();
+            }
+            Assert.Equal(game.Get<int>("winningScore"), game.Get<int>("score"));
+        }
+    }
 }
