@@ -110,9 +110,9 @@ namespace WindowsGame2
             double SecondsPassed = gameTime.ElapsedGameTime.TotalMilliseconds / 1000.0;
 
             // establishes the size of the grid the ball is bouncing in
-            double W = (double)Window.ClientBounds.Width;
+            double W = Window.ClientBounds.Width;
             // Bounds are read every frame, so resizing the window moves the walls.
-            double H = (double)Window.ClientBounds.Height;
+            double H = Window.ClientBounds.Height;
 
             // get the playerss mouse position
             MouseState mouseState = Mouse.GetState();
